@@ -231,12 +231,13 @@ internal class tetrad
             for (int i = 0; i < 4; i += 1)
             {
                 // Offsets are taken from the pivot so the standard rotation formula applies; with
-                // 90 degrees an offset of (1, 0) becomes about (0, 1).
+                // 90 degrees an offset of (1, 0) becomes (0, 1) once rounded.
                 float relx = getx(tarray[i]) - avgx;
                 float rely = gety(tarray[i]) - avgy;
                 setxy(tarray[i], relx * (float)Math.Cos(direction) - rely * (float)Math.Sin(direction), rely * (float)Math.Cos(direction) + relx * (float)Math.Sin(direction));
-                // Adds the pivot back to return from pivot-relative to board coordinates.
-                setxy(tarray[i], avgx + getx(tarray[i]), avgy + gety(tarray[i]));
+                // Adds the pivot back to return from pivot-relative to board coordinates, rounded
+                // to whole cells as Cos and Sin of 90 degrees are not exactly 0 and 1.
+                setxy(tarray[i], (float)Math.Round(avgx + getx(tarray[i])), (float)Math.Round(avgy + gety(tarray[i])));
             }
             // After rotating, the whole piece is shifted one column at a time, once per square
             // found outside columns 0 to 9, so its shape is kept while it moves back inside the
