@@ -1,3 +1,6 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Runtime.InteropServices;
 using System.Security;
 
@@ -11,6 +14,29 @@ internal class Module
     /// Value of the GL_QUADS primitive mode passed to glBegin.
     /// </summary>
     private const uint GL_QUADS = 7;
+    private const uint GL_COLOR_BUFFER_BIT = 0x4000;
+    private const uint GLUT_RGB = 0, GLUT_DOUBLE = 2;
+    // GLUT's special keys
+    public const int GLUT_KEY_LEFT = 100, GLUT_KEY_UP = 101, GLUT_KEY_RIGHT = 102;
+
+    public delegate void DisplayFunc();
+    public delegate void TimerFunc(int p0);
+    public delegate void SpecialFunc(int p0, int p1, int p2);
+
+    [DllImport("glut32.dll")]
+    public static extern void glutInit(ref int p0, string[] p1);
+
+    [DllImport("glut32.dll")]
+    public static extern int glutCreateWindow(string p0);
+
+    [DllImport("glut32.dll")]
+    public static extern void glutDisplayFunc(DisplayFunc p0);
+
+    [DllImport("glut32.dll")]
+    public static extern void glutTimerFunc(uint p0, TimerFunc p1, int p2);
+
+    [DllImport("glut32.dll")]
+    public static extern void glutSpecialFunc(SpecialFunc p0);
 
     [DllImport("glut32.dll")]
     public static extern void glutPostRedisplay();
@@ -102,5 +128,126 @@ internal class Module
     public static float gety(Square x)
     {
         return x.y1;
+    }
+
+    // the game: the falling piece, the pieces that have landed, and whether the game is over
+    public static tetrad piece;
+    public static List<tetrad> landed = new List<tetrad>();
+    public static bool gameOver;
+    static Random random = new Random();
+    // kept here so the callbacks GLUT holds are not collected
+    static readonly DisplayFunc displayFunc = display;
+    static readonly TimerFunc timerFunc = timer;
+    static readonly SpecialFunc specialFunc = special;
+
+    public static void Main(string[] args)
+    {
+        // glut32.dll and opengl32.dll are the Windows names
+        if (!OperatingSystem.IsWindows())
+        {
+            NativeLibrary.SetDllImportResolver(typeof(Module).Assembly, (name, assembly, path) =>
+                NativeLibrary.Load(name == "glut32.dll" ? "libglut.so.3.12" : "libGL.so.1"));
+        }
+        int argc = 1;
+        glutInit(ref argc, new[] { "Security" });
+        glutInitDisplayMode(GLUT_DOUBLE | GLUT_RGB);
+        glutInitWindowSize(200, 400); // 20 pixels a cell
+        glutInitWindowPosition(100, 100);
+        glutCreateWindow("Security");
+        glClearColor(0, 0, 0, 1);
+        glOrtho(0, 10, 0, 20, -1, 1); // one unit a cell, rows numbered upward from 0
+        glutDisplayFunc(displayFunc);
+        glutTimerFunc(500, timerFunc, 0);
+        glutSpecialFunc(specialFunc);
+        spawn();
+        glutMainLoop();
+    }
+
+    //new piece of a random shape, its top square at column 4, row 19
+    public static void spawn()
+    {
+        piece = new tetrad();
+        piece.orientation = random.Next(7);
+        piece.spawnTetrad(4, 19);
+        foreach (Square s in piece.tarray) filled(s, true);
+    }
+
+    //true if a square of the falling piece, moved by (dx, dy), is on a filled square of a landed piece
+    public static bool hits(int dx, int dy)
+    {
+        foreach (tetrad t in landed)
+        {
+            for (int i = 0; i < 4; i += 1)
+            {
+                for (int j = 0; j < 4; j += 1)
+                {
+                    if (isFilled(t.tarray[j]) && t.getPieceX(j) == piece.getPieceX(i) + dx && t.getPieceY(j) == piece.getPieceY(i) + dy) return true;
+                }
+            }
+        }
+        return false;
+    }
+
+    //one step of the game: the piece drops a row, or lands and the next one spawns
+    public static void tick()
+    {
+        if (gameOver) return;
+        if (!piece.bottom() && !hits(0, -1))
+        {
+            piece.dropThing();
+            return;
+        }
+        landed.Add(piece);
+        for (int row = 0; row < 20; row += 1)
+        {
+            while (landed.Sum(t => t.countRow(row)) == 10)
+            {
+                foreach (tetrad t in landed) t.clearRow(row);
+            }
+        }
+        gameOver = piece.getLargest() >= 19;
+        if (gameOver) Console.WriteLine("Game over");
+        else spawn();
+    }
+
+    //left and right move the piece, up turns it; a move onto a landed square or below row 0 is taken back
+    public static void key(int k)
+    {
+        if (gameOver) return;
+        float[] x = piece.tarray.Select(getx).ToArray();
+        float[] y = piece.tarray.Select(gety).ToArray();
+        if (k == GLUT_KEY_LEFT) piece.moveLeft();
+        if (k == GLUT_KEY_RIGHT) piece.moveRight();
+        if (k == GLUT_KEY_UP) piece.rotatingSpecial(90);
+        if (hits(0, 0) || piece.tarray.Any(s => gety(s) < 0))
+        {
+            for (int i = 0; i < 4; i += 1) setxy(piece.tarray[i], x[i], y[i]);
+        }
+    }
+
+    static void display()
+    {
+        glClear(GL_COLOR_BUFFER_BIT);
+        foreach (tetrad t in landed.Append(piece))
+        {
+            foreach (Square s in t.tarray)
+            {
+                if (isFilled(s)) draw(s);
+            }
+        }
+        glutSwapBuffers();
+    }
+
+    static void timer(int value)
+    {
+        tick();
+        glutPostRedisplay();
+        glutTimerFunc(500, timerFunc, 0);
+    }
+
+    static void special(int k, int x, int y)
+    {
+        key(k);
+        glutPostRedisplay();
     }
 }
