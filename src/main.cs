@@ -21,7 +21,7 @@ internal class tetrad
     public Square[] tarray = { new Square(), new Square(), new Square(), new Square() };
     //Top left corner, orientation (0 default)
     public int tx, ty, orientation;
-    public int garbage_posR;
+    public int bottomRow;
 
     public int getPieceX(int index)
     {
@@ -160,9 +160,9 @@ internal class tetrad
         //stop all pieces.
         for (int i = 0; i < 4; i += 1)
         {
-            // Landing is reported when any one square reaches row garbage_posR, not only when all
+            // Landing is reported when any one square reaches row bottomRow, not only when all
             // four do.
-            if (gety(tarray[i]) == garbage_posR)
+            if (gety(tarray[i]) == bottomRow)
             {
                 return true;
             }
