@@ -222,8 +222,8 @@ internal class tetrad
         direction = (float)(direction * (Math.PI / 180));
         // The second square is the pivot, and every shape puts it one row below the spawn point,
         // so rotation turns the piece about that square.
-        float avgx = getx(tarray[1]);
-        float avgy = gety(tarray[1]);
+        float pivotx = getx(tarray[1]);
+        float pivoty = gety(tarray[1]);
         // Orientation 1 is the square shape, which is left unchanged because rotating it would not
         // change its footprint.
         if (orientation != 1)
@@ -232,12 +232,12 @@ internal class tetrad
             {
                 // Offsets are taken from the pivot so the standard rotation formula applies; with
                 // 90 degrees an offset of (1, 0) becomes (0, 1) once rounded.
-                float relx = getx(tarray[i]) - avgx;
-                float rely = gety(tarray[i]) - avgy;
+                float relx = getx(tarray[i]) - pivotx;
+                float rely = gety(tarray[i]) - pivoty;
                 setxy(tarray[i], relx * (float)Math.Cos(direction) - rely * (float)Math.Sin(direction), rely * (float)Math.Cos(direction) + relx * (float)Math.Sin(direction));
                 // Adds the pivot back to return from pivot-relative to board coordinates, rounded
                 // to whole cells as Cos and Sin of 90 degrees are not exactly 0 and 1.
-                setxy(tarray[i], (float)Math.Round(avgx + getx(tarray[i])), (float)Math.Round(avgy + gety(tarray[i])));
+                setxy(tarray[i], (float)Math.Round(pivotx + getx(tarray[i])), (float)Math.Round(pivoty + gety(tarray[i])));
             }
             // After rotating, the whole piece is shifted one column at a time, once per square
             // found outside columns 0 to 9, so its shape is kept while it moves back inside the
