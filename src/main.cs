@@ -34,27 +34,27 @@ internal class tetrad
         return (int)gety(tarray[index]);
     }
 
-    //counts the filled squares of the piece on row x
-    public int countRow(int x)
+    //counts the filled squares of the piece on row y
+    public int countRow(int y)
     {
         int count = 0;
         for (int i = 0; i < 4; i += 1)
         {
             // Only filled squares on the row count, so squares cleared earlier are ignored.
-            if (gety(tarray[i]) == x && isFilled(tarray[i])) count++;
+            if (gety(tarray[i]) == y && isFilled(tarray[i])) count++;
         }
         return count;
     }
 
-    //empties row x and moves the filled squares above it down by one
-    public void clearRow(int x)
+    //empties row y and moves the filled squares above it down by one
+    public void clearRow(int y)
     {
         for (int i = 0; i < 4; i += 1)
         {
-            // The row is emptied first; squares above x then move down one, so rows are numbered
+            // The row is emptied first; squares above y then move down one, so rows are numbered
             // upward from 0.
-            if (gety(tarray[i]) == x) filled(tarray[i], false);
-            if (isFilled(tarray[i]) && gety(tarray[i]) > x)
+            if (gety(tarray[i]) == y) filled(tarray[i], false);
+            if (isFilled(tarray[i]) && gety(tarray[i]) > y)
             {
                 setxy(tarray[i], getx(tarray[i]), gety(tarray[i]) - 1);
             }
