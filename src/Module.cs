@@ -20,23 +20,23 @@ internal class Module
     public const int GLUT_KEY_LEFT = 100, GLUT_KEY_UP = 101, GLUT_KEY_RIGHT = 102;
 
     public delegate void DisplayFunc();
-    public delegate void TimerFunc(int p0);
-    public delegate void SpecialFunc(int p0, int p1, int p2);
+    public delegate void TimerFunc(int value);
+    public delegate void SpecialFunc(int key, int x, int y);
 
     [DllImport("glut32.dll")]
-    public static extern void glutInit(ref int p0, string[] p1);
+    public static extern void glutInit(ref int argc, string[] argv);
 
     [DllImport("glut32.dll")]
-    public static extern int glutCreateWindow(string p0);
+    public static extern int glutCreateWindow(string title);
 
     [DllImport("glut32.dll")]
-    public static extern void glutDisplayFunc(DisplayFunc p0);
+    public static extern void glutDisplayFunc(DisplayFunc func);
 
     [DllImport("glut32.dll")]
-    public static extern void glutTimerFunc(uint p0, TimerFunc p1, int p2);
+    public static extern void glutTimerFunc(uint millis, TimerFunc func, int value);
 
     [DllImport("glut32.dll")]
-    public static extern void glutSpecialFunc(SpecialFunc p0);
+    public static extern void glutSpecialFunc(SpecialFunc func);
 
     [DllImport("glut32.dll")]
     public static extern void glutPostRedisplay();
@@ -48,34 +48,34 @@ internal class Module
     public static extern void glEnd();
 
     [DllImport("opengl32.dll")]
-    public static extern void glBegin(uint p0);
+    public static extern void glBegin(uint mode);
 
     [DllImport("opengl32.dll")]
-    public static extern void glClear(uint p0);
+    public static extern void glClear(uint mask);
 
     [DllImport("glut32.dll")]
     public static extern void glutMainLoop();
 
     [DllImport("opengl32.dll")]
-    public static extern void glOrtho(double p0, double p1, double p2, double p3, double p4, double p5);
+    public static extern void glOrtho(double left, double right, double bottom, double top, double zNear, double zFar);
 
     [DllImport("opengl32.dll")]
-    public static extern void glClearColor(float p0, float p1, float p2, float p3);
+    public static extern void glClearColor(float red, float green, float blue, float alpha);
 
     [DllImport("glut32.dll")]
-    public static extern void glutInitDisplayMode(uint p0);
+    public static extern void glutInitDisplayMode(uint mode);
 
     [DllImport("glut32.dll")]
-    public static extern void glutInitWindowSize(int p0, int p1);
+    public static extern void glutInitWindowSize(int width, int height);
 
     [DllImport("glut32.dll")]
-    public static extern void glutInitWindowPosition(int p0, int p1);
+    public static extern void glutInitWindowPosition(int x, int y);
 
     [DllImport("opengl32.dll")]
-    public static extern void glVertex2f(float p0, float p1);
+    public static extern void glVertex2f(float x, float y);
 
     [DllImport("opengl32.dll")]
-    public static extern void glColor3f(float p0, float p1, float p2);
+    public static extern void glColor3f(float red, float green, float blue);
 
     //obj, red, green, blue (1,0,0) is red
     public static void setColor(GraphicsObject x, float r2, float g2, float b2)
